@@ -197,11 +197,20 @@ namespace Welririx.Resources
 
 		/// <summary>
 		/// Validate a collection of contacts. This collection contains records from
-		/// AddressData. This has no implementation and returns success.
+		/// AddressData.
 		/// </summary>
 		public Result ValidateContactCollection(IContactCollection contactCollection, string type)
 		{
 			Result r = Result.Success;
+
+			Group1USComponent ccp = new Group1USComponent();
+			r = ccp.ValidateUSContactCollection(contactCollection, type);
+
+			// record how many where handled
+			if (type == "Seasonal")
+				this._seasonalsValidated = ccp.SeasonalsValidated;
+			else
+				this._contactsValidated = ccp.ContactsValidated;
 
 			return r;
 		}

@@ -838,10 +838,10 @@ namespace Welririx.Resources {
 				// Values are placed by position in the columns made by CreateGroup1Message:
 				// AddressLine1, AddressLine2, City, StateProvince, PostalCode, LeadingDirectional.
 				inputRow[0] = _address;
-				inputRow[1] = addr.City;
-				inputRow[2] = addr.State;
-				inputRow[3] = addr.ZIP;
-				inputRow[4] = addr.PreDirection.Code;
+				inputRow[2] = addr.City;
+				inputRow[3] = addr.State;
+				inputRow[4] = addr.ZIP;
+				inputRow[5] = addr.PreDirection.Code;
 				container.Rows.Add(inputRow);
 
 				g1client.Message response = service1.Process(message);
@@ -1931,8 +1931,7 @@ namespace Welririx.Resources {
 				dataRow.SeasonalCity = resultSet.Rows[i]["City"].ToString();
 				dataRow.SeasonalState = resultSet.Rows[i]["StateProvince"].ToString();
 				dataRow.SeasonalPostalCode = resultSet.Rows[i]["PostalCode"].ToString();
-				// Seasonal rows here are counted in the contact counter, not the seasonal one.
-				_contactsValidated++;
+				_seasonalsValidated++;
 			}
 		}
 
@@ -1973,12 +1972,6 @@ namespace Welririx.Resources {
 								if (theCollection.Contains("PostalBarCode")) {
 									dataRow["SEASCASSBARCODE"] = Converter.CastToInt(resultSet.Rows[i]["PostalBarCode"]);
 								}
-								// These two lines read USLOTCode and PostalBarCode
-								// unconditionally. When either column is missing, this throws and
-								// ends the block through the catch below, despite the guarded
-								// writes above.
-								dataRow["SEASLOT"] = resultSet.Rows[i]["USLOTCode"].ToString();
-								dataRow["SEASCASSBARCODE"] = Converter.CastToInt(resultSet.Rows[i]["PostalBarCode"]);
 								dataRow["SEASCASSVALIDATIONDT"] = DateTime.Now;
 								dataRow["SEASCASSVER"] = 1;
 								dataRow["SEASCASSVALIDATIONSTATUS"] = NullDefault.StringDefault;

@@ -73,7 +73,7 @@ namespace g1client {
 				return;
 			}
 			if (Text(input, "StateProvince").Trim().ToUpperInvariant() != zip[2]) {
-				Fail(row, "E303", "The state is not the state of the ZIP Code.");
+				Fail(row, "E303", "The state does not match the state of the ZIP Code.");
 				return;
 			}
 
