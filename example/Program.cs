@@ -16,7 +16,7 @@ namespace Example
 		{
 			if (args.Length != 2)
 			{
-				Console.Error.WriteLine("usage: Example.exe contacts|seasonal|addresses file.csv");
+				Console.Error.WriteLine("usage: Example.exe contacts|seasonal|addresses|presort file.csv");
 				return 2;
 			}
 
@@ -36,6 +36,9 @@ namespace Example
 					break;
 				case "addresses":
 					result = component.ValidateAddressCollection(data);
+					break;
+				case "presort":
+					result = component.MailPresort(ref data);
 					break;
 				default:
 					Console.Error.WriteLine("unknown job: " + args[0]);

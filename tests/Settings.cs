@@ -10,7 +10,8 @@ namespace Welririx.Resources.Tests
 	{
 		/// <summary>
 		/// Points ServerApplication.Path at a new folder holding the shipped settings, with the named
-		/// settings changed: each name is an attribute (Group1, NetworkAccess) or an appSettings key.
+		/// settings changed: each name is an attribute (Group1, NetworkAccess) or an appSettings key,
+		/// and {Path} in a value stands for the folder.
 		/// </summary>
 		public static string Use(params string[] namesAndValues)
 		{
@@ -20,11 +21,12 @@ namespace Welririx.Resources.Tests
 			for (int i = 0; i < namesAndValues.Length; i += 2)
 			{
 				string name = namesAndValues[i];
+				string value = namesAndValues[i + 1].Replace("{Path}", folder);
 				XElement element = settings.Descendants().FirstOrDefault(e => e.Attribute(name) != null);
 				if (element != null)
-					element.SetAttributeValue(name, namesAndValues[i + 1]);
+					element.SetAttributeValue(name, value);
 				else
-					settings.Descendants("add").Single(e => (string)e.Attribute("key") == name).SetAttributeValue("value", namesAndValues[i + 1]);
+					settings.Descendants("add").Single(e => (string)e.Attribute("key") == name).SetAttributeValue("value", value);
 			}
 			settings.Save(Path.Combine(folder, ServerApplication.SettingsFileName));
 			ServerApplication.Path = folder;
