@@ -6,6 +6,7 @@ using System.Collections.Generic;
 using System.Data;
 using System.Globalization;
 using System.IO;
+using System.Linq;
 using System.Text;
 
 namespace g1client {
@@ -62,11 +63,7 @@ namespace g1client {
 				return;
 			}
 
-			string digits = "";
-			foreach (char c in Text(input, "PostalCode")) {
-				if (char.IsDigit(c))
-					digits += c;
-			}
+			string digits = Digits(Text(input, "PostalCode"));
 			string[] zip;
 			if ((digits.Length != 5 && digits.Length != 9) || !ZipTable.TryGetValue(digits.Substring(0, 5), out zip)) {
 				Fail(row, "E302", "ZIP Code not found.");
@@ -99,11 +96,7 @@ namespace g1client {
 			suffix = Format(suffix, mixed, plain);
 			string unit = Format(string.Join(" ", Words(Text(input, "AddressLine2"))), mixed, plain);
 			string plus4 = digits.Length == 9 ? request.GetOption("OutputPostalCodeSeparator") + digits.Substring(5) : "";
-			string houseDigits = "00";
-			foreach (char c in house) {
-				if (char.IsDigit(c))
-					houseDigits += c;
-			}
+			string houseDigits = "00" + Digits(house);
 
 			List<string> line1 = new List<string>();
 			foreach (string part in new[] { house, lineHasPre ? pre : "", name, suffix, post }) {
@@ -144,6 +137,10 @@ namespace g1client {
 		// Upper-cased words without periods, split on any run of spaces.
 		private static string[] Words(string text) {
 			return text.Replace(".", "").ToUpperInvariant().Split(new[] { ' ', '\t' }, StringSplitOptions.RemoveEmptyEntries);
+		}
+
+		private static string Digits(string text) {
+			return new string(text.Where(char.IsDigit).ToArray());
 		}
 
 		private static string Lookup(Dictionary<string, string> table, string word) {
