@@ -167,8 +167,9 @@ namespace g1client {
 				reader.ReadLine();
 				string line;
 				while ((line = reader.ReadLine()) != null) {
+					string[] fields = line.Split(',');
 					if (line.Trim() != "")
-						table[line.Split(',')[0]] = line.Split(',');
+						table[fields[0]] = fields;
 				}
 			}
 			return table;
