@@ -860,10 +860,10 @@ namespace Welririx.Resources {
 				}
 
 				_address = resultSet.Rows[0]["AddressLine1"].ToString();
-				// The standardized line is split on single spaces, and the first three tokens are
-				// used as number, name and suffix. For example, "123 MAIN ST" gives "123", "MAIN",
-				// "ST". A line with fewer than three tokens throws here, and the general exception
-				// result is returned.
+				// The standardized line is split on single spaces, and its first token is the house
+				// number. The street name and suffix come from the response's own columns, so a
+				// pre-direction or a street name of several words stays whole. For example,
+				// "123 N MARTIN LUTHER KING BLVD" gives "123", "MARTIN LUTHER KING", "BLVD".
 				string[] _houseStreetSuffix = _address.Trim().Split(' ');
 				string _city = resultSet.Rows[0]["City"].ToString();
 				string _state = resultSet.Rows[0]["StateProvince"].ToString();
@@ -874,8 +874,8 @@ namespace Welririx.Resources {
 				//Validation successful, proceed with update
 				if (_error == null && _status == "") {
 					addr.StreetNumber = _houseStreetSuffix[0];
-					addr.StreetName = _houseStreetSuffix[1];
-					addr.Suffix.Code = _houseStreetSuffix[2];
+					addr.StreetName = resultSet.Rows[0]["StreetName"].ToString();
+					addr.Suffix.Code = resultSet.Rows[0]["StreetSuffix"].ToString();
 					addr.City = _city;
 					addr.State = _state;
 					addr.ZIP = _postalCode;

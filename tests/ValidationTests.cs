@@ -25,6 +25,13 @@ namespace Welririx.Resources.Tests
 			Assert.False(address.AutoLoad);
 			Assert.Equal(new[] { "123", "N", "MAIN", "ST", "SPRINGFIELD", "IL", "62701" },
 				new[] { address.StreetNumber, address.PreDirection.Code, address.StreetName, address.Suffix.Code, address.City, address.State, address.ZIP });
+
+			// A pre-direction in the standardized line and a street name of several words.
+			address = new USAddress { StreetNumber = "9", StreetName = "n martin luther king", City = "seattle", State = "WA", ZIP = "98101" };
+			address.Suffix.Code = "boulevard";
+			Assert.True(_component.ValidateAddress(address).IsSuccess);
+			Assert.Equal(new[] { "9", "N", "MARTIN LUTHER KING", "BLVD" },
+				new[] { address.StreetNumber, address.PreDirection.Code, address.StreetName, address.Suffix.Code });
 		}
 
 		[Fact]
