@@ -53,8 +53,8 @@ namespace Welririx.Resources {
 		private static string _presortUserName = NullDefault.StringDefault;
 		private static string _presortDomain = NullDefault.StringDefault;
 		/// <summary>
-		/// MailPresort replaces this in place with the decrypted value before any remote step runs.
-		/// LogonUser uses whatever value it holds at that moment.
+		/// MailPresort sets this to the decrypted value of the stored password before any remote
+		/// step runs. LogonUser uses whatever value it holds at that moment.
 		/// </summary>
 		private static string _presortPassword = NullDefault.StringDefault;
 		private static int _connectionTimeout = NullDefault.IntDefault;
@@ -137,8 +137,9 @@ namespace Welririx.Resources {
 					// We will do all this through remote connection
 					EncryptionManager<IEncryptionAlgorithm> encryptionMgr = new EncryptionManager<IEncryptionAlgorithm>();
 					// The decrypted password must be in place before DeleteRemoteFiles, because it
-					// and every later remote step log on with it.
-					_presortPassword = encryptionMgr.Decrypt(_presortPassword);
+					// and every later remote step log on with it. It is decrypted from the stored
+					// setting, so a second run never decrypts an already decrypted value.
+					_presortPassword = encryptionMgr.Decrypt(_netAccessConfig.Password);
 					
 					// Delete the remote working files
 					result += DeleteRemoteFiles();
