@@ -380,8 +380,8 @@ namespace Welririx.Resources {
 				System.Security.Principal.WindowsIdentity newId = new System.Security.Principal.WindowsIdentity(tokenHandle);
 				System.Security.Principal.WindowsImpersonationContext impersonatedUser = newId.Impersonate();
 
-				// When the file is missing, the finally below is never reached. Impersonation is
-				// not undone and the token is not closed on that branch.
+				// When the file is missing, the finally below is never reached, so that branch
+				// undoes impersonation and closes the token itself.
 				if (File.Exists(path)) {
 					try {
 						using (TextFieldParser parser = new TextFieldParser(path)) {
@@ -431,6 +431,10 @@ namespace Welririx.Resources {
 					}
 				} else {
 					result = Result.NoDataFound;
+					impersonatedUser.Undo();
+					if (tokenHandle != IntPtr.Zero) {
+						CloseHandle(tokenHandle);
+					}
 				}
 			} else {
 				return new Result(Group1ResultCodes.NULLComponent, ResultSeverity.LoggingError, "System failed to connect to Group1 Presort Server with provided credentials");
@@ -566,6 +570,10 @@ namespace Welririx.Resources {
 					}
 				} else {
 					result = Result.NoDataFound;
+					impersonatedUser.Undo();
+					if (tokenHandle != IntPtr.Zero) {
+						CloseHandle(tokenHandle);
+					}
 				}
 			} else {
 				return new Result(Group1ResultCodes.NULLComponent, ResultSeverity.LoggingError, "System failed to connect to Group1 Presort Server with provided credentials");
