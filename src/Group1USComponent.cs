@@ -245,8 +245,11 @@ namespace Welririx.Resources {
 				System.Security.Principal.WindowsIdentity newId = new System.Security.Principal.WindowsIdentity(tokenHandle);
 				System.Security.Principal.WindowsImpersonationContext impersonatedUser = newId.Impersonate();
 
-				StreamWriter sw = new StreamWriter(path);
+				StreamWriter sw = null;
 				try {
+					// The writer is opened inside the try, so a file that cannot be opened still
+					// reaches the finally that undoes impersonation and closes the token.
+					sw = new StreamWriter(path);
 					foreach (DataRow dr in inputData.Tables[0].Rows) {
 						string[] stringArray = { dr["RunKey"].ToString(),
 											dr["EntityKey"].ToString(),
@@ -272,7 +275,9 @@ namespace Welririx.Resources {
 				finally {
 					// The writer is closed before impersonation is undone, so the handle is
 					// released under the same identity that opened it.
-					sw.Close();
+					if (sw != null) {
+						sw.Close();
+					}
 					impersonatedUser.Undo();
 					// The token from LogonUser must be closed or the handle stays open for the
 					// life of the process.
