@@ -1758,7 +1758,7 @@ namespace Welririx.Resources {
 				dataRow.CarrierRoute = resultSet.Rows[i]["USCarrierRouteCode"].ToString();
 				dataRow.DeliveryPoint = resultSet.Rows[i]["DPVFootnote"].ToString();
 				dataRow.LineOfTravel = resultSet.Rows[i]["USLOTCode"].ToString();
-				dataRow.CASSVersion = dataRow.ContactKey;
+				dataRow.CASSVersion = 1;
 				if (theCollection.Contains("Status")) {
 					dataRow.CassValidationStatus = resultSet.Rows[i]["Status"].ToString();
 				}

@@ -21,6 +21,7 @@ namespace Welririx.Resources.Tests
 			Assert.Equal("123 MAIN ST", contacts[0].AddressLine1);
 			Assert.Equal("CHICAGO", contacts[1].City);
 			Assert.Equal("C004", contacts[1].CarrierRoute);
+			Assert.Equal(1, contacts[1].CASSVersion);
 
 			Assert.True(_component.ValidateContactCollection(contacts, "Seasonal").IsSuccess);
 			Assert.Equal(2, _component.SeasonalsValidated);
