@@ -115,9 +115,7 @@ namespace Welririx.Resources
 		{
 			Result r = Result.Success;
 			_error = "Move Update functionality is not implemented for Group1 application";
-			// This is returned as a Warning with code 0, not as an Error, so callers that stop
-			// only on errors will carry on past an unsupported move update.
-			r = new Result(0, ResultSeverity.Warning, _error);
+			r = new Result(0, ResultSeverity.Error, _error);
 			return r;
 		}
 

@@ -26,7 +26,7 @@ namespace Welririx.Resources.Tests
 
 			Result result = component.ProcessMoves(null, null);
 
-			Assert.Equal(ResultSeverity.Warning, result.Severity);
+			Assert.Equal(ResultSeverity.Error, result.Severity);
 			Assert.Equal(0, result.Code);
 			Assert.Equal("Move Update functionality is not implemented for Group1 application", result.Message);
 			Assert.Equal(result.Message, component.Error);
