@@ -672,6 +672,7 @@ namespace Welririx.Resources {
 						result += new Result(Group1ResultCodes.NULLComponent, ResultSeverity.LoggingWarning, 
 						                     "Failed to execute presort process on Group1 server.  Exit code is " + presortProcess.ExitCode + ".  See log for output."); 
 					}
+					presortProcess.Dispose();
 				}
 				catch (Exception e) {
 					result += new Result(Group1ResultCodes.FAILEDPresort, ResultSeverity.LoggingError, "UNHANDLED exception occurred in InternalRunG1Job()", e);
